@@ -274,7 +274,7 @@ namespace tordenix.net.Utils.APM
                     case 3:
                         returnString = "Stopping";
                         break;
-                    case 0:
+                    case 4:
                         returnString = "Stopped";
                         break;
                     default:
