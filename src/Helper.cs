@@ -56,8 +56,7 @@ namespace tordenix.net.Utils.APM
 
         public static AppPools GetAppPools()
         {
-            // IsIIS7 matches MajorVersion 7 exactly, so any other version, such as 8 or 10, takes
-            // the metabase (IIS6) path.
+            // IsIIS7 matches MajorVersion 7 or later, so only IIS 6 takes the metabase path.
             if (!IsIIS7())
                 return GetAppPoolsIIS6();
             else
@@ -91,8 +90,10 @@ namespace tordenix.net.Utils.APM
                 using (ServiceController sc = new ServiceController(name))
                 {
                     // Stop must finish before Start, because Start on a service still stopping
-                    // throws; both waits have no timeout, so a hung service blocks the caller.
-                    sc.Stop();
+                    // throws; a stopped service is only started. Both waits have no timeout, so a
+                    // hung service blocks the caller.
+                    if (sc.Status != ServiceControllerStatus.Stopped)
+                        sc.Stop();
                     sc.WaitForStatus(ServiceControllerStatus.Stopped);
                     sc.Start();
                     sc.WaitForStatus(ServiceControllerStatus.Running);
@@ -164,9 +165,8 @@ namespace tordenix.net.Utils.APM
                 using (WebResponse wRes = wReq.GetResponse())
                 {
 
-                    // A length of -1 (unknown, e.g. chunked) or 0 both count as no content, so a
-                    // working chunked page is reported as empty.
-                    if (wRes.ContentLength <= 0)
+                    // Only a length of 0 counts as no content; -1 (unknown, e.g. chunked) passes.
+                    if (wRes.ContentLength == 0)
                         throw new Exception("No content at " + url);
 
                     wRes.Close();
@@ -205,7 +205,7 @@ namespace tordenix.net.Utils.APM
         /// </summary>
         private static string _wmiQuery = "SELECT * FROM Win32_Process WHERE Name = 'w3wp.exe'";
 
-        //Get the installed version, logic: if major version is 7, must be IIS 7 else it isnt.
+        //Get the installed version, logic: if major version is 7 or later, must be IIS 7 or later else it isnt.
         private static bool IsIIS7()
         {
             try
@@ -214,7 +214,7 @@ namespace tordenix.net.Utils.APM
                 {
                     // Throws rather than returning false when the key or value is missing, unlike
                     // IisInstalled.
-                    if ((int)rk.GetValue("MajorVersion") == 7)
+                    if ((int)rk.GetValue("MajorVersion") >= 7)
                         return true;
                     else
                         return false;
@@ -240,9 +240,9 @@ namespace tordenix.net.Utils.APM
 
                     foreach (ManagementObject managementObject in managementObjectCollection)
                     {
-                        // A plain substring test, so pool "Site" also matches the command line of
-                        // pool "Site2". A null CommandLine makes ToString throw.
-                        if (managementObject["CommandLine"].ToString().Contains(appPoolName))
+                        // Matches the quoted pool name of w3wp.exe's -ap "name", so pool "Site" does
+                        // not match pool "Site2"; a null CommandLine matches nothing.
+                        if (Convert.ToString(managementObject["CommandLine"]).Contains("\"" + appPoolName + "\""))
                             returnString += managementObject["ProcessId"].ToString() + ",";
                     }
                 }

@@ -1,8 +1,11 @@
 // Stand-in for System.DirectoryServices on IIS 6's metabase path (IIS://localhost/w3svc/apppools):
-// only the members that Helper.cs calls, over the shared model in Machine.cs.
+// only the members that Helper.cs calls, over the shared model in Machine.cs. The metabase is there
+// only while InetStp's MajorVersion is 6, as on IIS 7 and later without its compatibility feature.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
+using Microsoft.Win32;
 using Stubs;
 
 namespace System.DirectoryServices
@@ -24,7 +27,11 @@ namespace System.DirectoryServices
 
         public IEnumerable<DirectoryEntry> Children
         {
-            get { return Machine.Pools.Select(p => new DirectoryEntry(AppPoolsPath + "/" + p.Name)).ToList(); }
+            get
+            {
+                Bind();
+                return Machine.Pools.Select(p => new DirectoryEntry(AppPoolsPath + "/" + p.Name)).ToList();
+            }
         }
 
         // AppPoolState as IIS 6 gives it: 1 starting, 2 started, 3 stopping, 4 stopped.
@@ -48,10 +55,20 @@ namespace System.DirectoryServices
 
         private Pool Pool()
         {
+            Bind();
             Pool pool = _path.StartsWith(AppPoolsPath + "/", StringComparison.OrdinalIgnoreCase) ? Machine.Find(Name) : null;
             if (pool == null)
                 throw new InvalidOperationException("The system cannot find the path specified: " + _path);
             return pool;
+        }
+
+        private static void Bind()
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\InetStp"))
+            {
+                if (key == null || !Equals(key.GetValue("MajorVersion"), 6))
+                    throw new COMException("Unknown error (0x80005000)");
+            }
         }
 
         public void Dispose()

@@ -1,6 +1,6 @@
 // Stand-in for System.ServiceProcess: the Windows service manager knows one service, W3SVC, which
-// starts Running. Stopping it ends every pool's worker processes; starting it gives each started
-// pool a new one.
+// starts Running and, as on Windows, can't be stopped again once stopped. Stopping it ends every
+// pool's worker processes; starting it gives each started pool a new one.
 using System;
 using Stubs;
 using Microsoft.Web.Administration;
@@ -36,6 +36,8 @@ namespace System.ServiceProcess
         public void Stop()
         {
             Check();
+            if (!Machine.W3svcRunning)
+                throw new InvalidOperationException("Cannot stop " + _name + " service on computer '.'.");
             Machine.W3svcRunning = false;
             foreach (Pool pool in Machine.Pools)
                 pool.Pids.Clear();

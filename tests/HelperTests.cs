@@ -40,6 +40,7 @@ namespace tordenix.net.Utils.APM.Tests
             Assert.Equal(Names, pools.Cast<AppPool>().Select(p => p.Name));
             Assert.Equal(new[] { "Started", "Started", "Stopped" }, pools.Cast<AppPool>().Select(p => p.Status));
             Assert.Equal(new[] { "4120,", "5032,5188,", null }, pools.Cast<AppPool>().Select(p => p.Pids));
+            WithMajorVersion(10, () => Assert.Equal(Names, Helper.GetAppPools().Cast<AppPool>().Select(p => p.Name)));
         }
 
         [Fact]
