@@ -56,8 +56,8 @@ namespace tordenix.net.Utils.APM
 
         public static AppPools GetAppPools()
         {
-            // IsIIS7 matches MajorVersion 7 or later, so only IIS 6 takes the metabase path.
-            if (!IsIIS7())
+            // Only IIS 6 takes the metabase path.
+            if (!IsIIS7OrLater())
                 return GetAppPoolsIIS6();
             else
                 return GetAppPoolsIIS7();
@@ -65,7 +65,7 @@ namespace tordenix.net.Utils.APM
 
         public static ArrayList GetAppPoolNames()
         {
-            if (!IsIIS7())
+            if (!IsIIS7OrLater())
                 return GetAppPoolNamesIIS6();
             else
                 return GetAppPoolNamesIIS7();
@@ -77,7 +77,7 @@ namespace tordenix.net.Utils.APM
         /// </summary>
         public static void RecycleAppPool(string name)
         {
-            if (IsIIS7())
+            if (IsIIS7OrLater())
                 RecycleAppPoolIIS7(name);
             else
                 RecycleAppPoolIIS6(name);
@@ -206,7 +206,7 @@ namespace tordenix.net.Utils.APM
         private static string _wmiQuery = "SELECT * FROM Win32_Process WHERE Name = 'w3wp.exe'";
 
         //Get the installed version, logic: if major version is 7 or later, must be IIS 7 or later else it isnt.
-        private static bool IsIIS7()
+        private static bool IsIIS7OrLater()
         {
             try
             {
